@@ -1,10 +1,14 @@
 /*
  * Holds static access to application settings, the configured culture, logging configuration and
- * enabled features. Each member returns null or false, or does nothing. The cachedSettings
- * dictionary is declared but not created here, so it stays null until other code assigns it.
+ * enabled features, and boots the application on its SQLite database. The cachedSettings
+ * dictionary is created by Initialize from the AppSetting table.
  */
+using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
 
 using ValtaTo.BusinessLayer.Accesspoints;
 using ValtaTo.BusinessLayer.Utils;
@@ -25,56 +29,108 @@ namespace ValtaTo.BusinessLayer
         public const bool DO_NOT_FORCE_UPDATE = false;
         public const bool FORCE_UPDATE = !DO_NOT_FORCE_UPDATE;
 
+        private static readonly ManualResetEventSlim bootStrapDone = new ManualResetEventSlim(false);
+
         /// <summary>
-        /// The getter returns null, so callers that format with this culture must handle a null
-        /// CultureInfo.
+        /// The culture named by the Culture setting; invariant when the setting is missing or
+        /// names no valid culture.
         /// </summary>
         public static CultureInfo SafeConfiguredCulture
         {
-            get { return null; }
+            get
+            {
+                try { return CultureInfo.GetCultureInfo(GetAppSetting("Culture", ""), true); }
+                catch (CultureNotFoundException) { return CultureInfo.InvariantCulture; }
+            }
         }
 
+        /// <summary>
+        /// Opens the database (a file path or a connection string), creates the schema, loads the
+        /// settings and starts every business class. False when any of it fails.
+        /// </summary>
         public static bool InitializeApplication(string defaultDatabase)
         {
-            return false;
+            try
+            {
+                Db.ConnectionString = defaultDatabase.Contains("=") ? defaultDatabase : "Data Source=" + defaultDatabase;
+                Db.Execute(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema.sql")));
+                Initialize();
+                Log4NetLogger.Configure(GetLog4netConfigurations());
+                AbstractionBL.Initialize();
+                AdminToolBL.Initialize(defaultDatabase);
+                AuditBL.Initialize();
+                AutoTestBL.Initialize(defaultDatabase, defaultDatabase);
+                BusinessParameterBL.Initialize(defaultDatabase, defaultDatabase);
+                DashBoardBL.Initialize(defaultDatabase, defaultDatabase);
+                ContactSupportBL.Initialize();
+                ClientsideEventsCollectorBL.Initialize();
+                AP_StatCaseManagerBL.Initialize(defaultDatabase);
+                bootStrapDone.Set();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Log4NetLogger.LogError("Application initialization failed", ex);
+                return false;
+            }
         }
 
+        /// <summary>
+        /// Returns once InitializeApplication has finished.
+        /// </summary>
         public static void WaitForCriticalBootStrap()
         {
+            bootStrapDone.Wait();
         }
 
         public static LogConfiguration GetLog4netConfigurations()
         {
-            return null;
+            return new LogConfiguration
+            {
+                LogLevel = GetAppSetting("LogLevel", "INFO"),
+                LogFile = GetAppSetting("LogFile", Path.Combine(Path.GetTempPath(), "valtato.log")),
+                LogPattern = GetAppSetting("LogPattern", "%date %-5level %message%newline%exception")
+            };
         }
 
+        /// <summary>
+        /// The features named in the comma-separated EnabledFeatures setting; unknown names are skipped.
+        /// </summary>
         public static List<FoundationsFeatures> getEnabledFeatures()
         {
-            return null;
+            return GetAppSetting("EnabledFeatures", "").Split(',')
+                .Select(f => Enum.TryParse(f.Trim(), true, out FoundationsFeatures feature) ? (FoundationsFeatures?)feature : null)
+                .Where(f => f.HasValue).Select(f => f.Value).ToList();
         }
 
         public static string CheckAndUpdateAppSetting(string appsettingname, string settingvalue)
         {
-            return null;
+            Db.Execute("INSERT INTO AppSetting(Name, Value) VALUES(@p0, @p1) ON CONFLICT(Name) DO UPDATE SET Value = @p1", appsettingname, settingvalue);
+            cachedSettings[appsettingname] = settingvalue;
+            return settingvalue;
         }
 
         public static string GetAppSetting(string name, string defaultvalue, bool force = false)
         {
-            return null;
+            return GetAppSettingValue(name, defaultvalue, force).Value;
         }
 
         public static void Initialize()
         {
+            cachedSettings = Db.Rows("SELECT Name, Value FROM AppSetting").ToDictionary(r => (string)r["Name"], r => r["Value"]);
         }
 
         public static DTO_AppSetting GetAppSettingValue(string name, string defaultvalue, bool force = false)
         {
-            return null;
+            if (force || cachedSettings == null)
+                Initialize();
+            var value = GetCachedAppSetting(name);
+            return new DTO_AppSetting { Name = name, Value = value == null ? defaultvalue : value.ToString() };
         }
 
         public static object GetCachedAppSetting(string name)
         {
-            return null;
+            return cachedSettings != null && cachedSettings.TryGetValue(name, out var value) ? value : null;
         }
     }
 }

@@ -1,9 +1,10 @@
 /*
  * Manages automated report test runs: starting a run, logging run details and report mappings, and
- * reading runs by id, name or count. GlobalRunId is a static property starting at 0 that no method
- * here changes. Every method returns 0, null, false or a completed task.
+ * reading runs by id, name or count. GlobalRunId is the id of the run RunQATool started last.
  */
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using ValtaTo.DataLayer;
 using ValtaTo.DataTransferObjects;
@@ -18,7 +19,7 @@ namespace ValtaTo.BusinessLayer
     public class AutoTestBL
     {
         /// <summary>
-        /// Constant message texts; none is returned by the methods in this class.
+        /// Constant message texts that LogRunDetails and RunQATool put on the request.
         /// </summary>
         public const string RUN_NAME_NOT_UNIQUE = "Run name already exists.";
         public const string AUTOTEST_RUNNING = "Run is already initiated.";
@@ -40,87 +41,133 @@ namespace ValtaTo.BusinessLayer
         }
 
         /// <summary>
-        /// Returns the completed task at once, so awaiting a QA tool run finishes immediately
-        /// without using the request, runId or the user id.
+        /// Runs each report of the request (its definition is the report's query) in the
+        /// background, records a report mapping with the outcome of each, and ends the run
+        /// Completed, or Failed when a report failed. A run id of 0 creates the run first; a run
+        /// still Running refuses the start with AUTOTEST_RUNNING on the request.
         /// </summary>
         public static Task RunQATool(DTO_AutoTest requestRun, int runId, int signedInUserId)
         {
-            return Task.CompletedTask;
+            return Task.Run(() =>
+            {
+                if (Db.Scalar("SELECT 1 FROM RunDetail WHERE Status = @p0 AND Id <> @p1", (int)AutoTestStatus.Running, runId) != null)
+                {
+                    requestRun.Message = AUTOTEST_RUNNING;
+                    return;
+                }
+                runId = LogRunDetails(signedInUserId, runId == 0 ? OperationType.Insert : OperationType.Update, runId, AutoTestStatus.Running, requestRun);
+                if (runId == 0)
+                    return;
+                GlobalRunId = requestRun.RunId = runId;
+                bool failed = false;
+                foreach (var vuId in requestRun.VisualUnitIds ?? new List<int>())
+                {
+                    var mapping = new DTO_RunReportMapping { RunId = runId, VisualUnitId = vuId, Status = AutoTestStatus.Completed };
+                    try
+                    {
+                        var definition = (string)Db.Scalar("SELECT Definition FROM VisualUnit WHERE Id = @p0", vuId) ?? throw new ArgumentException(AUTOTEST_NOT_FOUND);
+                        mapping.Message = Db.Table(definition).Rows.Count + " rows";
+                    }
+                    catch (Exception ex)
+                    {
+                        LogError("Report " + vuId + " failed in run " + runId, ex);
+                        failed = true;
+                        mapping.Status = AutoTestStatus.Failed;
+                        mapping.Message = ex.Message;
+                    }
+                    LogRunReportMapping(mapping, OperationType.Insert);
+                }
+                requestRun.Status = failed ? AutoTestStatus.Failed : AutoTestStatus.Completed;
+                LogRunDetails(signedInUserId, OperationType.Update, runId, requestRun.Status);
+            });
         }
 
         /// <summary>
-        /// request is optional and null by default; the result is 0 for every operation type and
-        /// status.
+        /// Insert checks the request's run name (RUN_NAME_EMPTY, RUN_NAME_NOT_UNIQUE, put on the
+        /// request's Message) and returns the new run id, 0 when refused; Update sets the status
+        /// and returns runId.
         /// </summary>
         public static int LogRunDetails(int userId, OperationType operationType, int runId, AutoTestStatus qastatus, DTO_AutoTest request = null)
         {
-            return 0;
+            if (operationType == OperationType.Update)
+                return UpdateRunDetail(runId, qastatus) > 0 ? runId : 0;
+            request.Message = string.IsNullOrWhiteSpace(request.RunName) ? RUN_NAME_EMPTY : IsExistRunName(request.RunName) ? RUN_NAME_NOT_UNIQUE : null;
+            if (request.Message != null)
+                return 0;
+            runId = InsertRun(new DTO_RunDetail { RunName = request.RunName, Status = qastatus, UserId = userId, StartedOn = DateTime.UtcNow });
+            if (runId == 0)
+                request.Message = RUN_CREATION_FAILED;
+            return runId;
         }
 
         public static int LogRunReportMapping(DTO_RunReportMapping runReportMapping, OperationType operationType)
         {
-            return 0;
+            return operationType == OperationType.Insert ? InsertRunReportMapping(runReportMapping) : UpdateRunReportMapping(runReportMapping);
         }
 
+        /// <summary>
+        /// The run as a DTO_AutoTest, with its report mappings when isRunDetails; null when not found.
+        /// </summary>
         public static DTO_AutoTest GetRunDetailsWithId(int runId, bool isRunDetails)
         {
-            return null;
+            var run = GetRunDetailById(runId);
+            if (run == null)
+                return null;
+            var mappings = GetRunReportMappings(runId);
+            return new DTO_AutoTest { RunId = run.Id, RunName = run.RunName, Status = run.Status, VisualUnitIds = mappings.Select(m => m.VisualUnitId).ToList(), ReportMappings = isRunDetails ? mappings : null };
         }
 
-        /// <summary>
-        /// Returns false for every run name, so every name is reported as not existing.
-        /// </summary>
         public static bool IsExistRunName(string runName)
         {
-            return false;
+            return GetRunDetailByName(runName) != null;
         }
 
         /// <summary>
-        /// totalRuns is not read; the result is null rather than an empty list, so callers that
-        /// iterate it must check for null.
+        /// The newest totalRuns runs with their report mappings.
         /// </summary>
         public static List<DTO_AutoTest> GetAllRunDetails(int totalRuns)
         {
-            return null;
+            return GetRuns(totalRuns).Select(r => GetRunDetailsWithId(r.Id, true)).ToList();
         }
 
         public static int UpdateRunDetail(int runId, AutoTestStatus qaStatus)
         {
-            return 0;
+            return Db.Execute("UPDATE RunDetail SET Status = @p0, EndedOn = CASE WHEN @p0 = @p2 THEN NULL ELSE @p3 END WHERE Id = @p1", (int)qaStatus, runId, (int)AutoTestStatus.Running, DateTime.UtcNow);
         }
 
         public static DTO_RunDetail GetRunDetailById(int runId)
         {
-            return null;
+            return Db.First<DTO_RunDetail>("SELECT * FROM RunDetail WHERE Id = @p0", runId);
         }
         public static DTO_RunDetail GetRunDetailByName(string runName)
         {
-            return null;
+            return Db.First<DTO_RunDetail>("SELECT * FROM RunDetail WHERE RunName = @p0", runName);
         }
 
         public static List<DTO_RunReportMapping> GetRunReportMappings(int runId)
         {
-            return null;
+            return Db.Query<DTO_RunReportMapping>("SELECT * FROM RunReportMapping WHERE RunId = @p0 ORDER BY Id", runId);
         }
 
         public static List<DTO_RunDetail> GetRuns(int count)
         {
-            return null;
+            return Db.Query<DTO_RunDetail>("SELECT * FROM RunDetail ORDER BY Id DESC LIMIT @p0", count);
         }
 
         public static int InsertRun(DTO_RunDetail runDetail)
         {
-            return 0;
+            return Db.Insert("INSERT INTO RunDetail(RunName, Status, UserId, StartedOn) VALUES(@p0, @p1, @p2, @p3)", runDetail.RunName, (int)runDetail.Status, runDetail.UserId, runDetail.StartedOn);
         }
 
         public static int UpdateRunReportMapping(DTO_RunReportMapping runReportMapping)
         {
-            return 0;
+            return Db.Execute("UPDATE RunReportMapping SET Status = @p0, Message = @p1 WHERE Id = @p2", (int)runReportMapping.Status, runReportMapping.Message, runReportMapping.Id);
         }
 
         public static int InsertRunReportMapping(DTO_RunReportMapping runReportMapping)
         {
-            return 0;
+            return runReportMapping.Id = Db.Insert("INSERT INTO RunReportMapping(RunId, VisualUnitId, Status, Message) VALUES(@p0, @p1, @p2, @p3)",
+                runReportMapping.RunId, runReportMapping.VisualUnitId, (int)runReportMapping.Status, runReportMapping.Message);
         }
     }
 }

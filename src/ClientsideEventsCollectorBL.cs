@@ -1,5 +1,6 @@
 /*
- * Declares a client-side events collector whose only member, Initialize, has an empty body.
+ * Declares a client-side events collector; Initialize starts the collector that writes the
+ * browser's events to the ClientsideEvents table.
  */
 using ValtaTo.BusinessLayer.ClientsideEventsPS;
 using ValtaTo.DataLayer;
@@ -11,6 +12,7 @@ namespace ValtaTo.BusinessLayer
     {
         public static void Initialize()
         {
+            ClientsideEventsCollector.Start();
         }
     }
 }

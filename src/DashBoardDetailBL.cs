@@ -1,8 +1,10 @@
 /*
  * Adds and removes reports (visual units) on a dashboard, deletes dashboard detail entries and
- * detaches a set of reports for a user. Each method returns null or has an empty body.
+ * detaches a set of reports for a user. Only a workspace's owner changes its reports.
  */
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
 
 using ValtaTo.DataLayer;
 using ValtaTo.DataTransferObjects;
@@ -17,33 +19,63 @@ namespace ValtaTo.BusinessLayer
     {
         public const string Ruleset_AddVisualUnitToDashBoard = "AddVisualUnitToDashBoard";
         public const string Ruleset_RemoveVisualUnitFromDashBoard = "RemoveVisualUnitFromDashBoard";
-        public static Response_AddVisualUnitToDashBoard AddVisualUnitToDashBoard(int VisualUnitId, int DashBoardId, DTO_User userContext)
+        private static string CheckOwner(int DashBoardId, DTO_User userContext)
         {
-            return null;
+            var dash = DashBoardBL.GetDashBoard(DashBoardId);
+            return dash == null ? DashBoardBL.ERR_WORKSPACE_NOT_FOUND : dash.OwnerId != userContext.UserId ? DashBoardBL.ERR_WORKSPACE_UNAUTHORISED_ACCESS : null;
         }
 
         /// <summary>
-        /// v3Mode defaults to false; the method returns null for every id pair.
+        /// Puts an existing report at the end of the workspace; a report already there is refused.
+        /// </summary>
+        public static Response_AddVisualUnitToDashBoard AddVisualUnitToDashBoard(int VisualUnitId, int DashBoardId, DTO_User userContext)
+        {
+            var error = CheckOwner(DashBoardId, userContext);
+            if (error == null && Db.Scalar("SELECT 1 FROM VisualUnit WHERE Id = @p0 AND Id NOT IN (SELECT VisualUnitId FROM DashBoardDetail WHERE DashBoardId = @p1)", VisualUnitId, DashBoardId) == null)
+                error = DashBoardBL.ERR_WORKSPACE_DETAILS_NOT_VALID;
+            if (error == null)
+            {
+                Db.Execute("INSERT INTO DashBoardDetail(DashBoardId, VisualUnitId, DisplayOrder) SELECT @p0, @p1, COALESCE(MAX(DisplayOrder), 0) + 1 FROM DashBoardDetail WHERE DashBoardId = @p0", DashBoardId, VisualUnitId);
+                DashBoardBL.ClearDashboardCache(DashBoardId);
+            }
+            return new Response_AddVisualUnitToDashBoard { Success = error == null, Message = error };
+        }
+
+        /// <summary>
+        /// v3Mode also removes the users' detached copies of the report on that workspace.
         /// </summary>
         public static Response_RemoveVisualUnitFromDashBoard RemoveVisualUnitFromDashBoard(int VisualUnitId, int DashBoardId, DTO_User userContext, bool v3Mode = false)
         {
-            return null;
+            var error = CheckOwner(DashBoardId, userContext);
+            if (error == null && Db.Execute("DELETE FROM DashBoardDetail WHERE DashBoardId = @p0 AND VisualUnitId = @p1", DashBoardId, VisualUnitId) == 0)
+                error = DashBoardBL.ERR_WORKSPACE_DETAILS_NOT_VALID;
+            if (error == null && v3Mode)
+                Db.Execute("DELETE FROM UserVisualUnit WHERE DashBoardId = @p0 AND VisualUnitId = @p1", DashBoardId, VisualUnitId);
+            if (error == null)
+                DashBoardBL.ClearDashboardCache(DashBoardId);
+            return new Response_RemoveVisualUnitFromDashBoard { Success = error == null, Message = error };
         }
 
         /// <summary>
-        /// Empty body, so the given ids are not deleted, and a null list is never dereferenced.
+        /// Takes the given reports off every workspace; a null list deletes nothing.
         /// </summary>
         public static void DeleteDashBoardDetailList(List<int> vuIDsToBeDeleted)
         {
+            if (vuIDsToBeDeleted != null)
+                Db.Execute("DELETE FROM DashBoardDetail WHERE VisualUnitId IN (SELECT value FROM json_each(@p0))", JsonConvert.SerializeObject(vuIDsToBeDeleted));
         }
 
         /// <summary>
-        /// Returns null rather than the detached user reports, whatever reports and workspace are
-        /// passed.
+        /// Stores the user's own copies of the reports on the workspace and returns them.
         /// </summary>
         public static List<DTO_UserVisualUnit> DetachVisualUnit(List<DTO_VisualUnit> visuaUnitsToAdd, DTO_DashBoard workspace, DTO_User userContext)
         {
-            return null;
+            return visuaUnitsToAdd.Select(vu =>
+            {
+                var copy = new DTO_UserVisualUnit { UserId = userContext.UserId, VisualUnitId = vu.Id, DashBoardId = workspace.Id, Name = vu.Name, Definition = vu.Definition };
+                copy.Id = Db.Insert("INSERT INTO UserVisualUnit(UserId, VisualUnitId, DashBoardId, Name, Definition) VALUES(@p0, @p1, @p2, @p3, @p4)", copy.UserId, copy.VisualUnitId, copy.DashBoardId, copy.Name, copy.Definition);
+                return copy;
+            }).ToList();
         }
     }
 }

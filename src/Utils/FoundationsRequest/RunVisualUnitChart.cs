@@ -26,7 +26,7 @@ namespace ValtaTo.BusinessLayer.Utils.FoundationsRequest
         public bool Is3DView { get; set; }
         public string sqlString { get; set; }
         public bool BuildQuery { get; set; }
-        public DrillThruDP drilldownDP { get; set; }
+        public FoundationsResponse.DrillThruDP drilldownDP { get; set; }
     }
     /// <summary>
     /// Each ChartFilter pairs one metadata id with one filter value kept as a string, so a list of

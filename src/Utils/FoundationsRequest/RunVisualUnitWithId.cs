@@ -38,6 +38,6 @@ namespace ValtaTo.BusinessLayer.Utils.FoundationsRequest
         public bool BuildQuery { get; set; }
         public string sqlString { get; set; }
         public int totalRows { get; set; }
-        public DrillThruDP drilldownDP { get; set; }
+        public FoundationsResponse.DrillThruDP drilldownDP { get; set; }
     }
 }
