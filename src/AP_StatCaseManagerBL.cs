@@ -227,7 +227,9 @@ namespace ValtaTo.BusinessLayer
 
         public static bool LinkCaseToParent(string caseId, string parentCaseId, DTO_User currentUser)
         {
-            return AreTwoCases(caseId, parentCaseId) && Db.Execute("UPDATE StatCase SET ParentCaseId = @p1, UpdatedOn = @p2 WHERE CaseId = @p0", caseId, parentCaseId, DateTime.UtcNow) > 0;
+            if (!AreTwoCases(caseId, parentCaseId))
+                return false;
+            return Db.Execute("UPDATE StatCase SET ParentCaseId = @p1, UpdatedOn = @p2 WHERE CaseId = @p0", caseId, parentCaseId, DateTime.UtcNow) > 0;
         }
 
         /// <summary>
@@ -236,7 +238,9 @@ namespace ValtaTo.BusinessLayer
         /// </summary>
         public static bool MergeCases(string sourceCaseId, string targetCaseId, DTO_User currentUser)
         {
-            return AreTwoCases(sourceCaseId, targetCaseId) && Db.Execute("UPDATE CaseNote SET CaseId = @p1 WHERE CaseId = @p0; "
+            if (!AreTwoCases(sourceCaseId, targetCaseId))
+                return false;
+            return Db.Execute("UPDATE CaseNote SET CaseId = @p1 WHERE CaseId = @p0; "
                 + "INSERT OR IGNORE INTO CaseSymptom(CaseId, SymptomId) SELECT @p1, SymptomId FROM CaseSymptom WHERE CaseId = @p0; DELETE FROM CaseSymptom WHERE CaseId = @p0; "
                 + "UPDATE CaseField SET CaseId = @p1 WHERE CaseId = @p0 AND NOT EXISTS (SELECT 1 FROM CaseField t WHERE t.CaseId = @p1 AND t.FormGuid = CaseField.FormGuid AND t.Key = CaseField.Key); DELETE FROM CaseField WHERE CaseId = @p0; "
                 + "UPDATE StatCase SET Status = 'Merged', ParentCaseId = @p1, UpdatedOn = @p2 WHERE CaseId = @p0", sourceCaseId, targetCaseId, DateTime.UtcNow) > 0;

@@ -67,7 +67,9 @@ namespace ValtaTo.BusinessLayer
 
         protected static DTO_ObjectStorageAbstraction ReadFromCache(DTO_ObjectStorageAbstraction obj)
         {
-            return obj.Guid == null ? null : MemoryCache.Default.Get(CachePrefix + obj.Guid) as DTO_ObjectStorageAbstraction;
+            if (obj.Guid == null)
+                return null;
+            return MemoryCache.Default.Get(CachePrefix + obj.Guid) as DTO_ObjectStorageAbstraction;
         }
 
         public static DTO_ObjectStorageAbstraction ReadALObjectFromDBUsingFileName(string filename)

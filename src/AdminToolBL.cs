@@ -58,7 +58,9 @@ namespace ValtaTo.BusinessLayer
         /// </summary>
         public static bool isAccessToRunAdminTool(DTO_User userContext, int accessType)
         {
-            return userContext != null && userContext.RoleId >= accessType;
+            if (userContext == null)
+                return false;
+            return userContext.RoleId >= accessType;
         }
 
         /// <summary>

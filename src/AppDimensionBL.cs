@@ -174,8 +174,9 @@ namespace ValtaTo.BusinessLayer
         }
 
         /// <summary>
-        /// pageNumber and pageSize default to 1 and 10. Fills the request's Rows and TotalRows
-        /// with the rows matching its Filters; ERR_FILTERING_DIMENSION on an unknown dimension or field.
+        /// pageNumber and pageSize default to 1 and 10, so a call passing only the request and user
+        /// asks for the first ten rows. Fills the request's Rows and TotalRows with the rows
+        /// matching its Filters; ERR_FILTERING_DIMENSION on an unknown dimension or field.
         /// </summary>
         public static DTO_FilterAppDimensionValues FilterAppDimensionValues(DTO_FilterAppDimensionValues request, DTO_User userContext, int pageNumber = 1, int pageSize = 10)
         {

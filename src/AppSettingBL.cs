@@ -130,7 +130,9 @@ namespace ValtaTo.BusinessLayer
 
         public static object GetCachedAppSetting(string name)
         {
-            return cachedSettings != null && cachedSettings.TryGetValue(name, out var value) ? value : null;
+            if (cachedSettings != null && cachedSettings.TryGetValue(name, out var value))
+                return value;
+            return null;
         }
     }
 }

@@ -29,8 +29,8 @@ namespace ValtaTo.BusinessLayer
         public static Thread UpdateActivityMetadataThread;
 
         /// <summary>
-        /// ConcurrentQueue lets several threads enqueue and dequeue without locks; the AddActivity
-        /// overload with plain arguments adds to it.
+        /// ConcurrentQueue lets several threads enqueue and dequeue without locks; it is created at
+        /// type load, and the AddActivity overload with plain arguments adds to it.
         /// </summary>
         protected static ConcurrentQueue<DTO_ActivityAudit> Activity_queue = new ConcurrentQueue<DTO_ActivityAudit>();
 
@@ -155,8 +155,9 @@ namespace ValtaTo.BusinessLayer
         }
 
         /// <summary>
-        /// Writes the activity row and returns its id; it sits beside the void AddActivity
-        /// overload below, and the argument list decides which one is called.
+        /// Writes the activity row and returns its id; it sits
+        /// beside the void AddActivity overload below, and the argument list decides which one is
+        /// called.
         /// </summary>
         public static async Task<int> AddActivity(DTO_ActivityAudit activityAudit)
         {

@@ -90,7 +90,11 @@ namespace ValtaTo.BusinessLayer
         public static int LogRunDetails(int userId, OperationType operationType, int runId, AutoTestStatus qastatus, DTO_AutoTest request = null)
         {
             if (operationType == OperationType.Update)
-                return UpdateRunDetail(runId, qastatus) > 0 ? runId : 0;
+            {
+                if (UpdateRunDetail(runId, qastatus) == 0)
+                    return 0;
+                return runId;
+            }
             request.Message = string.IsNullOrWhiteSpace(request.RunName) ? RUN_NAME_EMPTY : IsExistRunName(request.RunName) ? RUN_NAME_NOT_UNIQUE : null;
             if (request.Message != null)
                 return 0;

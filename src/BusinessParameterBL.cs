@@ -119,11 +119,17 @@ namespace ValtaTo.BusinessLayer
             switch (type)
             {
                 case HLDataType.Number:
-                    return double.TryParse(bpData.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) ? number.ToString(culture) : null;
+                    if (!double.TryParse(bpData.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
+                        return null;
+                    return number.ToString(culture);
                 case HLDataType.Date:
-                    return DateTime.TryParse(bpData.Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date.ToString("d", culture) : null;
+                    if (!DateTime.TryParse(bpData.Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
+                        return null;
+                    return date.ToString("d", culture);
                 case HLDataType.Boolean:
-                    return bool.TryParse(bpData.Value, out var flag) ? flag.ToString() : null;
+                    if (!bool.TryParse(bpData.Value, out var flag))
+                        return null;
+                    return flag.ToString();
                 default:
                     return bpData.Value;
             }

@@ -22,7 +22,11 @@ namespace ValtaTo.BusinessLayer
         private static string CheckOwner(int DashBoardId, DTO_User userContext)
         {
             var dash = DashBoardBL.GetDashBoard(DashBoardId);
-            return dash == null ? DashBoardBL.ERR_WORKSPACE_NOT_FOUND : dash.OwnerId != userContext.UserId ? DashBoardBL.ERR_WORKSPACE_UNAUTHORISED_ACCESS : null;
+            if (dash == null)
+                return DashBoardBL.ERR_WORKSPACE_NOT_FOUND;
+            if (dash.OwnerId != userContext.UserId)
+                return DashBoardBL.ERR_WORKSPACE_UNAUTHORISED_ACCESS;
+            return null;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@
  * point and a list of ChartFilter entries.
  */
 using DataTransferObjects;
+using ValtaTo.BusinessLayer.Utils.FoundationsResponse;
 using ValtaTo.DataTransferObjects;
 using System.Collections.Generic;
 
@@ -26,7 +27,7 @@ namespace ValtaTo.BusinessLayer.Utils.FoundationsRequest
         public bool Is3DView { get; set; }
         public string sqlString { get; set; }
         public bool BuildQuery { get; set; }
-        public FoundationsResponse.DrillThruDP drilldownDP { get; set; }
+        public DrillThruDP drilldownDP { get; set; }
     }
     /// <summary>
     /// Each ChartFilter pairs one metadata id with one filter value kept as a string, so a list of

@@ -5,6 +5,7 @@
  * logic.
  */
 using DataTransferObjects;
+using ValtaTo.BusinessLayer.Utils.FoundationsResponse;
 using ValtaTo.DataTransferObjects;
 using ValtaTo.Utilities.Helper;
 
@@ -38,6 +39,6 @@ namespace ValtaTo.BusinessLayer.Utils.FoundationsRequest
         public bool BuildQuery { get; set; }
         public string sqlString { get; set; }
         public int totalRows { get; set; }
-        public FoundationsResponse.DrillThruDP drilldownDP { get; set; }
+        public DrillThruDP drilldownDP { get; set; }
     }
 }
