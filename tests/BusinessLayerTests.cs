@@ -1,4 +1,4 @@
-// One short test a job (J1-J19 of shared/jobs.md) and the rules and error paths they rest on.
+// Tests of each part of the business layer and of the rules and error paths it rests on.
 // Cloud and mail tests need the local services that .ci/run starts (S3Url, SmtpPort below).
 using System;
 using System.Collections;
@@ -18,13 +18,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class BusinessLayerTests
 {
     static readonly DTO_User Ada = new DTO_User { UserId = 1, UserName = "ada", Email = "ada@localhost", RoleId = 2 };
     static readonly DTO_User Bob = new DTO_User { UserId = 2, UserName = "bob", Email = "bob@localhost", RoleId = 1 };
     static readonly bool Booted;
 
-    static JobTests()
+    static BusinessLayerTests()
     {
         var db = Path.Combine(Path.GetTempPath(), "valtato-tests-" + Guid.NewGuid() + ".db");
         Booted = AppSettingBL.InitializeApplication(db);
@@ -39,7 +39,7 @@ public class JobTests
         Db.Insert("INSERT INTO VisualUnit(Name, Description, Type, Definition, OwnerId) VALUES(@p0, 'd', 'Table', @p1, 1)", name, sql);
 
     [Fact]
-    public void J1_BootRunsEveryInitialize()
+    public void BootRunsEveryInitialize()
     {
         Assert.True(Booted);
         AppSettingBL.WaitForCriticalBootStrap();
@@ -51,7 +51,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_SettingsCultureLogAndFeatures()
+    public void SettingsCultureLogAndFeatures()
     {
         AppSettingBL.CheckAndUpdateAppSetting("Greeting", "hi");
         Db.Execute("UPDATE AppSetting SET Value = 'changed' WHERE Name = 'Greeting'");
@@ -67,7 +67,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_Workspaces()
+    public void Workspaces()
     {
         var added = DashBoardBL.AddNewDashBoard("Team", "Shared", (int)PrivacyLock.MyUsersAndMe, Ada);
         Assert.True(added.Success);
@@ -85,7 +85,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_WorkspaceValidation()
+    public void WorkspaceValidation()
     {
         Assert.True(DashBoardBL.AddNewDashBoard("Dup", "d", 1, Ada).Success);
         Assert.Equal(DashBoardBL.VALIDATION_FAILED_DUPLICATE_WORKSPACE_NAME, DashBoardBL.AddNewDashBoard("Dup", "d", 1, Ada).Message);
@@ -98,7 +98,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_ReportsOnAWorkspace()
+    public void ReportsOnAWorkspace()
     {
         var dash = DashBoardBL.AddNewDashBoard("Reports", "d", 3, Ada).DashBoardId;
         int first = Report("First"), second = Report("Second");
@@ -124,7 +124,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_BusinessParameters()
+    public void BusinessParameters()
     {
         var guid = BusinessParameterBL.AddNewBusinessParameter(new DTO_BusinessParameter { Name = "Limit", DataType = "Number", Value = "2.5" }, Ada);
         var bp = BusinessParameterBL.GetBusinessParameter(guid, Ada).Single();
@@ -140,7 +140,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_AuditTrail()
+    public void AuditTrail()
     {
         var user = new DTO_User { UserId = 42, UserName = "auditor" };
         Assert.True(AuditBL.AddAudit(user, AuditType.SignIn, "in", "s1") > 0);
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_ActivityAndMetadata()
+    public void ActivityAndMetadata()
     {
         AuditBL.AddActivity("127.0.0.1", 7, ActivityType.API_Access, "queued", TimeSpan.FromMilliseconds(5));
         for (int i = 0; i < 50 && Db.Scalar("SELECT 1 FROM Activity WHERE Message = 'queued'") == null; i++)
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_AutomatedTestRuns()
+    public void AutomatedTestRuns()
     {
         int good = Report("Good", "SELECT * FROM AppUser"), bad = Report("Bad", "SELECT * FROM NoSuchTable");
         var request = new DTO_AutoTest { RunName = "nightly", VisualUnitIds = new List<int> { good, bad } };
@@ -194,7 +194,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_J10_DimensionsAndDataMapper()
+    public void DimensionsAndDataMapper()
     {
         Db.Execute("CREATE TABLE Color(Id INTEGER PRIMARY KEY, Name TEXT, Code TEXT); INSERT INTO Color(Name, Code) VALUES('red', 'R'), ('green', 'G'), ('blue', 'B');"
             + "INSERT INTO AppDimension(Id, Guid, Name, TableName) VALUES(10, 'dim-color', 'Colors', 'Color');"
@@ -220,7 +220,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_AdminTools()
+    public void AdminTools()
     {
         int tool = Db.Insert("INSERT INTO AdminTool(Guid, Name, RoleId, Script) VALUES('tool-users', 'Users by role', 2, 'SELECT UserName FROM AppUser WHERE RoleId = @Role ORDER BY UserName')");
         Db.Execute("INSERT INTO AdminToolParameter(AdminToolId, Name, DefaultValue) VALUES(@p0, 'Role', '1')", tool);
@@ -235,7 +235,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_StatCases()
+    public void StatCases()
     {
         int rowId = AP_StatCaseManagerBL.SaveCase(new List<KeyValueItem> { new KeyValueItem { Key = "Symptoms", Value = "3,1" }, new KeyValueItem { Key = "Bp", Value = "120" } }, Ada, "PSFS");
         var source = AP_StatCaseManagerBL.GetStatCase(new DTO_AP_StatCase { Id = rowId }, Ada).CaseId;
@@ -257,7 +257,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_StatCaseFormAndElements()
+    public void StatCaseFormAndElements()
     {
         Db.Execute("INSERT INTO UIElement(Form, Hint, Key, Value) VALUES('PSFS', 1, 'Bp', 'Blood <pressure>'), ('NTSP', 2, 'A', 'a'), ('NTSP', 3, 'B', 'b')");
         Assert.Equal(2, AP_StatCaseManagerBL.GetNTSPUI_ElementList().ElementLists.Count);
@@ -275,7 +275,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_ObjectStorage()
+    public void ObjectStorage()
     {
         var obj = AbstractionBL.CreateTemporaryStreamWriter(new DTO_ObjectStorageAbstraction { FileName = "notes.txt" });
         obj.Writer.Write("hello");
@@ -290,7 +290,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_CloudTransfer()
+    public void CloudTransfer()
     {
         var config = JObject.Parse(AppSettingBL.GetAppSetting("CloudConfiguration", "{}"));
         var connector = CloudConnectorFactoryBL.getCloudConnector(config);
@@ -308,7 +308,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_PdfProcessing()
+    public void PdfProcessing()
     {
         var file = Path.GetTempFileName();
         var issues = AbstractionBL.StartPDFProcessing(new RequestPdfCreate { Title = "Report", Content = string.Join("\n", Enumerable.Range(1, 80)) }, file, new StringBuilder()).Result;
@@ -318,7 +318,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_ContactSupportAndMail()
+    public void ContactSupportAndMail()
     {
         Assert.Equal("Subject cannot be empty", ContactSupportBL.AddContactSupport(new Request_ContactSupport { Email = "a@b", Subject = "", Message = "m" }).Message);
         var sent = ContactSupportBL.AddContactSupport(new Request_ContactSupport { Email = "a@b", Subject = "Help", Message = "Please" });
@@ -332,7 +332,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_Customers()
+    public void Customers()
     {
         Db.Execute("INSERT INTO Customer(ClientGuid, Name, Active) VALUES('c-1', 'One', 1), ('c-2', 'Two', 0); INSERT INTO Listener(UserId, Name, Url) VALUES(1, 'hl7', 'tcp://localhost:2575')");
         var result = CustomerBL.ValidateClientGuids(new DTO_ValidateClientGuids { ClientGuids = new List<string> { "c-1", "c-2", "c-3" } });
@@ -341,7 +341,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J19_ClientsideEvents()
+    public void ClientsideEvents()
     {
         ClientsideEventsCollector.Collect("click", "{\"id\":1}");
         for (int i = 0; i < 50 && Db.Scalar("SELECT 1 FROM ClientsideEvents WHERE EventType = 'click'") == null; i++)
