@@ -90,7 +90,7 @@ namespace ValtaTo.BusinessLayer
                 return VALIDATION_FAILED_WORKSPACE_DESCRIPTION_EMPTY;
             if (description.Length > DashBoardDAL.MAX_DESCRIPTION_LENGTH)
                 return VALIDATION_FAILED_WORKSPACE_DESCRIPTION_TOO_LONG;
-            if (privacy < 1 || privacy > (int)PrivacyLock.SystemWide)
+            if (privacy < (int)PrivacyLock.OnlyMe || privacy > (int)PrivacyLock.SystemWide)
                 return VALIDATION_FAILED_WORKSPACE_ACCESS_LEVEL_INVALID_VAL;
             if (Db.Scalar("SELECT 1 FROM DashBoard WHERE Name = @p0 AND OwnerId = @p1 AND Id <> @p2", name, ownerId, dashId) != null)
                 return VALIDATION_FAILED_DUPLICATE_WORKSPACE_NAME;
